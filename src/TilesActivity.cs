@@ -142,6 +142,20 @@ namespace com.dorronex
         }
     }
 
+    [Activity(MainLauncher = true)]
+    public class TilesActivity : Activity
+    {
+        // Files that don't change once published: downloaded once, then answered from the cache.
+        internal static readonly string[] UrlStrings = { "/wp-content/", "/wp-includes/" };
+
+        internal string LoadHtml { get; private set; }
+
+        internal static string GetAid(Context context)
+        {
+            return Settings.Secure.GetString(context.ContentResolver, Settings.Secure.AndroidId);
+        }
+    }
+
     [Application(Debuggable = false, HardwareAccelerated = true)]
     public class MainApp : Application
     {
