@@ -154,6 +154,20 @@ namespace com.dorronex
         {
             return Settings.Secure.GetString(context.ContentResolver, Settings.Secure.AndroidId);
         }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            using (var reader = new StreamReader(Assets.Open("load.html")))
+            {
+                LoadHtml = reader.ReadToEnd();
+            }
+            Notifications.Asr10NotificationsService.SetService(this);
+            var webView = new WebView(this);
+            webView.SetWebViewClient(new MainWebViewClient(this));
+            SetContentView(webView);
+            webView.LoadUrl(Intent.DataString ?? MainApp.AppUrl);
+        }
     }
 
     [Application(Debuggable = false, HardwareAccelerated = true)]
