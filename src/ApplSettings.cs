@@ -4,28 +4,21 @@ using Android.Content;
 
 namespace com.dorronex
 {
-    // The app's settings, kept in its SharedPreferences.
     internal static class ApplSettings
     {
-        private static ISharedPreferences Preferences
-        {
-            get { return Application.Context.GetSharedPreferences("settings", FileCreationMode.Private); }
-        }
-
         public static string GetData(string key, string defaultValue)
         {
-            return Preferences.GetString(key, defaultValue);
+            return Application.Context.GetSharedPreferences("settings", FileCreationMode.Private).GetString(key, defaultValue);
         }
 
         public static void SaveData(string key, string value)
         {
-            Preferences.Edit().PutString(key, value).Apply();
+            Application.Context.GetSharedPreferences("settings", FileCreationMode.Private).Edit().PutString(key, value).Apply();
         }
 
         public static DateTime GetDateTime(string key)
         {
-            var value = GetData(key, null);
-            return value == null ? DateTime.MinValue : DateTime.FromBinary(long.Parse(value));
+            return DateTime.FromBinary(long.Parse(GetData(key, DateTime.MinValue.ToBinary().ToString())));
         }
 
         public static void SaveDateTime(string key, DateTime value)

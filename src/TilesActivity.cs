@@ -158,10 +158,7 @@ namespace com.dorronex
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            using (var reader = new StreamReader(Assets.Open("load.html")))
-            {
-                LoadHtml = reader.ReadToEnd();
-            }
+            LoadHtml = new StreamReader(Assets.Open("load.html")).ReadToEnd();
             Notifications.Asr10NotificationsService.SetService(this);
             var webView = new WebView(this);
             webView.SetWebViewClient(new MainWebViewClient(this));

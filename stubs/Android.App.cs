@@ -1,12 +1,9 @@
-// Stand-in for Android's API (Mono.Android) on a machine with no Android: only what the app and its host
-// call, doing what a phone does. Its state (alarms, notifications, the activity showing) belongs to the
-// Application instance; the app's data folder (cache, preferences) lies under the system temp folder.
+// Stand-in for Android's API (Mono.Android): only what the app and its host call, doing what a phone does.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using Android.App;
 using Android.Content;
-using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
@@ -23,11 +20,11 @@ namespace Android.Content
     public Context ApplicationContext { get { return Application.Context; } }
     public string PackageName { get { return "com.dorronex.hostess"; } }
     public ContentResolver ContentResolver { get { return new ContentResolver(); } }
-    public AssetManager Assets { get { return new AssetManager(); } }
+    public Res.AssetManager Assets { get { return new Res.AssetManager(); } }
 
     public Java.IO.File CacheDir
     {
-      get { return new Java.IO.File(Directory.CreateDirectory(Path.Combine(DataDir, "cache")).FullName); }
+      get { return new Java.IO.File { AbsolutePath = Directory.CreateDirectory(Path.Combine(DataDir, "cache")).FullName }; }
     }
 
     public object GetSystemService(string name)
@@ -58,19 +55,17 @@ namespace Android.Content
   public class Intent
   {
     public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
+    public readonly string Action;
+    internal readonly Type Component;
+    public string DataString;
 
     public Intent(string action) { Action = action; }
     public Intent(Context packageContext, Type type) { Component = type; }
-    public string Action { get; private set; }
-    internal Type Component { get; private set; }
-    public Android.Net.Uri Data { get; private set; }
-    public string DataString { get { return Data == null ? null : Data.ToString(); } }
     public Intent AddFlags(ActivityFlags flags) { return this; }
-    public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
+    public Intent SetData(Android.Net.Uri data) { DataString = data.ToString(); return this; }
   }
 
-  [Flags]
-  public enum ActivityFlags { ClearTask = 32768, SingleTop = 536870912 }
+  public enum ActivityFlags { ClearTask, SingleTop }
 
   public abstract class BroadcastReceiver
   {
@@ -78,10 +73,9 @@ namespace Android.Content
   }
 
   public class BroadcastReceiverAttribute : Attribute { }
-
   public class ContentResolver { }
 
-  public enum FileCreationMode { Private = 0 }
+  public enum FileCreationMode { Private }
 
   public interface ISharedPreferences
   {
@@ -95,7 +89,6 @@ namespace Android.Content
     void Apply();
   }
 
-  // A file a key, written at once.
   class SharedPreferences : ISharedPreferences, ISharedPreferencesEditor
   {
     internal string Dir;
@@ -120,8 +113,6 @@ namespace Android.Content.Res
   }
 }
 
-namespace Android.Content.PM { }
-
 namespace Android.App
 {
   public class Application : Context
@@ -138,8 +129,8 @@ namespace Android.App
 
   public class Activity : Context
   {
-    public Intent Intent { get; set; }
-    internal View ContentView { get; private set; }
+    public Intent Intent;
+    internal View ContentView;
     protected virtual void OnCreate(Bundle savedInstanceState) { }
     public void SetContentView(View view) { ContentView = view; }
     internal void Create() { OnCreate(null); }
@@ -151,48 +142,29 @@ namespace Android.App
     public abstract IBinder OnBind(Intent intent);
   }
 
-  public class ApplicationAttribute : Attribute
-  {
-    public bool Debuggable { get; set; }
-    public bool HardwareAccelerated { get; set; }
-  }
-
-  public class ActivityAttribute : Attribute
-  {
-    public bool MainLauncher { get; set; }
-  }
-
+  public class ApplicationAttribute : Attribute { public bool Debuggable, HardwareAccelerated; }
+  public class ActivityAttribute : Attribute { public bool MainLauncher; }
   public class ServiceAttribute : Attribute { }
-
-  public class IntentFilterAttribute : Attribute
-  {
-    public IntentFilterAttribute(string[] actions) { }
-  }
+  public class IntentFilterAttribute : Attribute { public IntentFilterAttribute(string[] actions) { } }
 
   public class PendingIntent
   {
-    Context context;
-    Intent intent;
-    bool service;
+    Action send;
 
     public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
     {
-      return new PendingIntent { context = context, intent = intent, service = true };
+      return new PendingIntent { send = () => context.StartService(intent) };
     }
 
     public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
     {
-      return new PendingIntent { context = context, intent = intent };
+      return new PendingIntent { send = () => context.StartActivity(intent) };
     }
 
-    public void Send()
-    {
-      if (service) context.StartService(intent);
-      else context.StartActivity(intent);
-    }
+    public void Send() { send(); }
   }
 
-  public enum PendingIntentFlags { OneShot = 1073741824 }
+  public enum PendingIntentFlags { OneShot }
 
   public class AlarmManager
   {
@@ -206,15 +178,14 @@ namespace Android.App
     }
   }
 
-  public enum AlarmType { ElapsedRealtimeWakeup = 2 }
+  public enum AlarmType { ElapsedRealtimeWakeup }
 
   public class Notification
   {
     internal string Title, Text;
-    public PendingIntent ContentIntent { get; set; }
-    public RemoteViews ContentView { get; set; }
-    public RemoteViews BigContentView { get; set; }
-    public NotificationFlags Flags { get; set; }
+    public PendingIntent ContentIntent;
+    public RemoteViews ContentView, BigContentView;
+    public NotificationFlags Flags;
 
     public class Builder
     {
@@ -237,10 +208,8 @@ namespace Android.App
     public class DecoratedCustomViewStyle : Style { }
   }
 
-  [Flags]
-  public enum NotificationFlags { AutoCancel = 16 }
-
-  public enum NotificationVisibility { Public = 1 }
+  public enum NotificationFlags { AutoCancel }
+  public enum NotificationVisibility { Public }
 
   public class NotificationManager
   {
@@ -251,18 +220,16 @@ namespace Android.App
 
 namespace Android.Runtime
 {
-  public enum JniHandleOwnership { DoNotTransfer = 0 }
+  public enum JniHandleOwnership { DoNotTransfer }
 }
 
 namespace Java.IO
 {
-  public class File
-  {
-    public File(string path) { AbsolutePath = path; }
-    public string AbsolutePath { get; private set; }
-  }
+  public class File { public string AbsolutePath; }
 }
 
 namespace Java.Lang { }
 namespace Java.Interop { }
+namespace Android.Content.PM { }
 namespace Android.Gms.Ads { }
+namespace Android.Views.InputMethods { }

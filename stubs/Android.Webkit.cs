@@ -1,5 +1,4 @@
-// Stand-in for Android's API (Mono.Android): see stubs/Android.App.cs. Build describes a stand-in device;
-// its SdkInt can be set, to run the code for older Android.
+// Stand-in for Android's API (Mono.Android), as stubs/Android.App.cs; Build is a stand-in device.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,19 +14,17 @@ namespace Android.Webkit
     WebViewClient client = new WebViewClient();
 
     public WebView(Context context) : base(context) { }
-    internal string Shown { get; private set; }
+    internal string Shown;
     public void SetWebViewClient(WebViewClient client) { this.client = client; }
     public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Shown = data; }
 
     public void LoadUrl(string url)
     {
       var response = Request(url, true);
-      if (response != null)
-        using (var reader = new StreamReader(response.Data))
-          Shown = reader.ReadToEnd();
+      if (response != null) Shown = new StreamReader(response.Data).ReadToEnd();
     }
 
-    // A page or a page's resource: from the client if it answers, else from the network.
+    // A page's resource: from the client, else from the network.
     internal WebResourceResponse Request(string url, bool isForMainFrame = false)
     {
       var request = new WebResourceRequest { Url = Android.Net.Uri.Parse(url), IsForMainFrame = isForMainFrame };
@@ -68,8 +65,8 @@ namespace Android.Webkit
   public class WebResourceResponse
   {
     public WebResourceResponse(string mimeType, string encoding, Stream data) { MimeType = mimeType; Data = data; }
-    public string MimeType { get; set; }
-    public Stream Data { get; private set; }
+    public string MimeType;
+    public readonly Stream Data;
   }
 
   public class WebResourceError { }
@@ -77,13 +74,8 @@ namespace Android.Webkit
 
 namespace Android.Views
 {
-  public class View
-  {
-    public View(Context context) { }
-  }
+  public class View { public View(Context context) { } }
 }
-
-namespace Android.Views.InputMethods { }
 
 namespace Android.OS
 {
@@ -100,14 +92,10 @@ namespace Android.OS
   }
 
   public enum BuildVersionCodes { JellyBean = 16, Lollipop = 21, N = 24 }
-
-  public class Bundle { }
-
-  public interface IBinder { }
-
-  public enum StartCommandResult { Sticky = 1 }
-
+  public enum StartCommandResult { Sticky }
   public enum StartCommandFlags { }
+  public class Bundle { }
+  public interface IBinder { }
 
   public static class SystemClock
   {
@@ -140,17 +128,14 @@ namespace Android.Provider
     public static class Secure
     {
       public const string AndroidId = "android_id";
-      public static string GetString(ContentResolver resolver, string name) { return name == AndroidId ? "3f6c2a9e51b8d704" : null; }
+      public static string GetString(ContentResolver resolver, string name) { return "3f6c2a9e51b8d704"; }
     }
   }
 }
 
 namespace Android.Graphics
 {
-  public class Bitmap
-  {
-    internal byte[] Bytes;
-  }
+  public class Bitmap { internal byte[] Bytes; }
 
   public static class BitmapFactory
   {
@@ -166,8 +151,8 @@ namespace Android.Widget
   public class RemoteViews
   {
     internal readonly Dictionary<int, object> Views = new Dictionary<int, object>();
+    public readonly int LayoutId;
     public RemoteViews(string packageName, int layoutId) { LayoutId = layoutId; }
-    public int LayoutId { get; private set; }
     public void SetTextViewText(int viewId, string text) { Views[viewId] = text; }
     public void SetImageViewBitmap(int viewId, Bitmap bitmap) { Views[viewId] = bitmap; }
   }

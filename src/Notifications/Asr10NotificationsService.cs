@@ -25,7 +25,7 @@ namespace com.dorronex.Notifications
 
     public override StartCommandResult OnStartCommand(Intent i, StartCommandFlags flags, int startId)
     {
-      if (!MainApp.IsWpApp)
+      if (MainApp.IsWpApp)
         try
         {
           if (DateTime.Now > ApplSettings.GetDateTime("nextDate"))

@@ -1,4 +1,3 @@
-// Resource ids, as aapt gives them for the files in src/Resources (kept by hand, as the project commits it).
 namespace com.dorronex
 {
   public partial class Resource

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Webkit;
+using com.dorronex;
+using com.dorronex.Notifications;
+using Xunit;
+
+namespace Tests
+{
+  // The app run as example/ runs it, with a server on 127.0.0.1 that answers from Pages and keeps Requests.
+  public class AppTests : IDisposable
+  {
+    static int port = new Random().Next(20000, 60000);
+    readonly HttpListener listener = new HttpListener();
+    readonly Dictionary<string, string> Pages = new Dictionary<string, string>();
+    readonly List<HttpListenerRequest> Requests = new List<HttpListenerRequest>();
+    readonly string Url = "http://127.0.0.1:" + port++ + "/";
+
+    public AppTests()
+    {
+      Pages["/Data/GetNotify"] = "{url:'',title:'Акция',preview:'" + Url + "p',nextdays:2}";
+      Pages["/Data/GetWordpressComments"] = "{ID:42,url:'" + Url + "c',title:'Ответ',preview:'" + Url + "p'}";
+      Pages["/p"] = "picture";
+      Pages["/c"] = "comment";
+      listener.Prefixes.Add(Url);
+      listener.Start();
+      new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    void Serve()
+    {
+      try
+      {
+        while (true)
+        {
+          var context = listener.GetContext();
+          Requests.Add(context.Request);
+          string page;
+          context.Response.StatusCode = Pages.TryGetValue(context.Request.Url.AbsolutePath, out page) ? 200 : 404;
+          context.Response.ContentType = "text/plain; charset=utf-8";
+          using (var writer = new StreamWriter(context.Response.OutputStream)) writer.Write(page);
+        }
+      }
+      catch (HttpListenerException)
+      {
+      }
+    }
+
+    public void Dispose()
+    {
+      listener.Close();
+    }
+
+    // A fresh start of the app, on a clean data folder.
+    MainApp Boot(string appPath)
+    {
+      if (Directory.Exists(Context.DataDir)) Directory.Delete(Context.DataDir, true);
+      MainApp.AppUrl = Url + appPath;
+      MainApp.AppHost = "";
+      var app = new MainApp(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+      app.OnCreate();
+      return app;
+    }
+
+    WebView Start(string appPath)
+    {
+      var app = Boot(appPath);
+      app.StartActivity(new Intent(app, typeof (TilesActivity)));
+      return (WebView) app.Showing.ContentView;
+    }
+
+    string Get(WebView screen, string path)
+    {
+      var response = screen.Request(Url + path);
+      if (response == null) return null;
+      return response.MimeType + " " + new StreamReader(response.Data).ReadToEnd();
+    }
+
+    static Dictionary<int, Notification> Fire()
+    {
+      MainApp.Instance.Alarm.Operation.Send();
+      return MainApp.Instance.Notifier.Posted;
+    }
+
+    [Fact]
+    public void MainScreenShowsTheAppPage()
+    {
+      Pages["/Data/GetWordpress"] = "main";
+      Assert.Equal("main", Start("Data/GetWordpress?a=1").Shown);
+    }
+
+    [Fact]
+    public void MainScreenShowsTheErrorPageWhenNoServerAnswers()
+    {
+      Dispose();
+      var shown = Start("Data/GetWordpress?a=1&b=2").Shown;
+      Assert.Contains("\"refresh1\" content=\"10\">\n<style>#img{display:none}#a{};", shown);
+      Assert.Contains("Data/GetWordpress?a=1&amp;b=2<br>", shown);
+    }
+
+    [Fact]
+    public void WpContentIsDownloadedOnceWithTheAppsUserAgentThenComesFromTheCache()
+    {
+      Pages["/wp-content/a.css"] = "a";
+      var screen = Start("Data/GetWordpress");
+      Assert.Equal("text/plain a", Get(screen, "wp-content/a.css"));
+      Pages["/wp-content/a.css"] = "b";
+      Assert.Equal("text/plain a", Get(screen, "wp-content/a.css"));
+      Assert.Equal("Android; Standin Phone; N (7.0)", Requests.Last().UserAgent);
+    }
+
+    [Fact]
+    public void PostsAndTheAppHostOutsideWordPressAreDownloadedAfreshElseTakenFromTheCache()
+    {
+      var screen = Start("Data/GetApp");
+      foreach (var path in new[] { "wall.getById", "a" })
+      {
+        Pages["/" + path] = "1";
+        Assert.Equal("text/plain 1", Get(screen, path));
+        Pages["/" + path] = "2";
+        Assert.Equal("text/plain 2", Get(screen, path));
+        Pages.Remove("/" + path);
+        Assert.Equal("text/plain 2", Get(screen, path));
+        MainApp.AppHost = "127.0.0.1";
+      }
+      MainApp.AppUrl += "GetWordpress";
+      Assert.Null(Get(screen, "a"));
+    }
+
+    [Fact]
+    public void ConfigComesFromTheCachedFileWhenItExists()
+    {
+      Pages["/data/getconfig"] = "net";
+      var screen = Start("Data/GetWordpress");
+      Assert.Equal("text/plain; charset=utf-8 net", Get(screen, "data/getconfig"));
+      File.WriteAllText(Path.Combine(MainApp.Instance.CacheDir.AbsolutePath, "Config"), "{}");
+      Assert.Equal("application/json {}", Get(screen, "data/getconfig"));
+    }
+
+    [Fact]
+    public void TheAlarmPostsTheAnnouncementAndTheCommentOnceAndATapOpensIt()
+    {
+      Start("Data/GetWordpress");
+      var posted = Fire();
+      Assert.Equal("Акция", posted[1].Title);
+      var comment = posted[42];
+      Assert.Equal("Хозяюшка. Советы на каждый день", comment.Text);
+      Assert.Equal(Resource.Layout.NotificationView, comment.ContentView.LayoutId);
+      Assert.Equal("Ответ", comment.ContentView.Views[Resource.Id.notification_text]);
+      Assert.Equal("picture", Encoding.UTF8.GetString(((Bitmap) comment.ContentView.Views[Resource.Id.notification_image]).Bytes));
+      Assert.Equal(2, Requests.Count(r => r.QueryString["aid"] == "3f6c2a9e51b8d704"));
+      comment.ContentIntent.Send();
+      Assert.Equal("comment", ((WebView) MainApp.Instance.Showing.ContentView).Shown);
+      posted.Clear();
+      Requests.Clear();
+      Assert.Empty(Fire());
+      Assert.Single(Requests);
+    }
+
+    [Fact]
+    public void BootSchedulesTheServiceAgainInWordPressAppsOnly()
+    {
+      new BootReceiver().OnReceive(Boot("Data/GetApp"), new Intent(Intent.ActionBootCompleted));
+      Assert.Null(MainApp.Instance.Alarm.Operation);
+      new BootReceiver().OnReceive(Boot("Data/GetWordpress"), new Intent(Intent.ActionBootCompleted));
+      Assert.Equal(3600000, MainApp.Instance.Alarm.Interval);
+      Assert.Equal(2, Fire().Count);
+    }
+
+    [Fact]
+    public void AnEmptyAnnouncementPostsNothingAndOlderAndroidGetsTheCommentsViewsOnTheNotification()
+    {
+      Pages["/Data/GetNotify"] = "";
+      Build.VERSION.SdkInt = BuildVersionCodes.Lollipop;
+      Start("Data/GetWordpress");
+      var posted = Fire();
+      Build.VERSION.SdkInt = BuildVersionCodes.N;
+      Assert.Equal(new[] { 42 }, posted.Keys);
+      Assert.NotNull(posted[42].BigContentView);
+      Assert.Same(posted[42].BigContentView, posted[42].ContentView);
+    }
+  }
+}
