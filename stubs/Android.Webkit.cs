@@ -24,7 +24,7 @@ namespace Android.Webkit
       if (response != null) Shown = new StreamReader(response.Data).ReadToEnd();
     }
 
-    // A page's resource: from the client, else from the network.
+    // A page or its resource: from the client, else the network.
     internal WebResourceResponse Request(string url, bool isForMainFrame = false)
     {
       var request = new WebResourceRequest { Url = Android.Net.Uri.Parse(url), IsForMainFrame = isForMainFrame };

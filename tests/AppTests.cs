@@ -17,22 +17,22 @@ using Xunit;
 
 namespace Tests
 {
-  // The app run as example/ runs it, with a server on 127.0.0.1 that answers from Pages and keeps Requests.
+  // The app run as example/ runs it, with a server on 127.0.0.1 that answers from pages and keeps requests.
   public class AppTests : IDisposable
   {
     static int port = new Random().Next(20000, 60000);
     readonly HttpListener listener = new HttpListener();
-    readonly Dictionary<string, string> Pages = new Dictionary<string, string>();
-    readonly List<HttpListenerRequest> Requests = new List<HttpListenerRequest>();
-    readonly string Url = "http://127.0.0.1:" + port++ + "/";
+    readonly Dictionary<string, string> pages = new Dictionary<string, string>();
+    readonly List<HttpListenerRequest> requests = new List<HttpListenerRequest>();
+    readonly string url = "http://127.0.0.1:" + port++ + "/";
 
     public AppTests()
     {
-      Pages["/Data/GetNotify"] = "{url:'',title:'Акция',preview:'" + Url + "p',nextdays:2}";
-      Pages["/Data/GetWordpressComments"] = "{ID:42,url:'" + Url + "c',title:'Ответ',preview:'" + Url + "p'}";
-      Pages["/p"] = "picture";
-      Pages["/c"] = "comment";
-      listener.Prefixes.Add(Url);
+      pages["/Data/GetNotify"] = "{url:'',title:'Акция',preview:'" + url + "p',nextdays:2}";
+      pages["/Data/GetWordpressComments"] = "{ID:42,url:'" + url + "c',title:'Ответ',preview:'" + url + "p'}";
+      pages["/p"] = "picture";
+      pages["/c"] = "comment";
+      listener.Prefixes.Add(url);
       listener.Start();
       new Thread(Serve) { IsBackground = true }.Start();
     }
@@ -44,9 +44,9 @@ namespace Tests
         while (true)
         {
           var context = listener.GetContext();
-          Requests.Add(context.Request);
+          requests.Add(context.Request);
           string page;
-          context.Response.StatusCode = Pages.TryGetValue(context.Request.Url.AbsolutePath, out page) ? 200 : 404;
+          context.Response.StatusCode = pages.TryGetValue(context.Request.Url.AbsolutePath, out page) ? 200 : 404;
           context.Response.ContentType = "text/plain; charset=utf-8";
           using (var writer = new StreamWriter(context.Response.OutputStream)) writer.Write(page);
         }
@@ -65,7 +65,7 @@ namespace Tests
     MainApp Boot(string appPath)
     {
       if (Directory.Exists(Context.DataDir)) Directory.Delete(Context.DataDir, true);
-      MainApp.AppUrl = Url + appPath;
+      MainApp.AppUrl = url + appPath;
       MainApp.AppHost = "";
       var app = new MainApp(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
       app.OnCreate();
@@ -81,7 +81,7 @@ namespace Tests
 
     string Get(WebView screen, string path)
     {
-      var response = screen.Request(Url + path);
+      var response = screen.Request(url + path);
       if (response == null) return null;
       return response.MimeType + " " + new StreamReader(response.Data).ReadToEnd();
     }
@@ -95,7 +95,7 @@ namespace Tests
     [Fact]
     public void MainScreenShowsTheAppPage()
     {
-      Pages["/Data/GetWordpress"] = "main";
+      pages["/Data/GetWordpress"] = "main";
       Assert.Equal("main", Start("Data/GetWordpress?a=1").Shown);
     }
 
@@ -111,12 +111,12 @@ namespace Tests
     [Fact]
     public void WpContentIsDownloadedOnceWithTheAppsUserAgentThenComesFromTheCache()
     {
-      Pages["/wp-content/a.css"] = "a";
+      pages["/wp-content/a.css"] = "a";
       var screen = Start("Data/GetWordpress");
       Assert.Equal("text/plain a", Get(screen, "wp-content/a.css"));
-      Pages["/wp-content/a.css"] = "b";
+      pages["/wp-content/a.css"] = "b";
       Assert.Equal("text/plain a", Get(screen, "wp-content/a.css"));
-      Assert.Equal("Android; Standin Phone; N (7.0)", Requests.Last().UserAgent);
+      Assert.Equal("Android; Standin Phone; N (7.0)", requests.Last().UserAgent);
     }
 
     [Fact]
@@ -125,11 +125,11 @@ namespace Tests
       var screen = Start("Data/GetApp");
       foreach (var path in new[] { "wall.getById", "a" })
       {
-        Pages["/" + path] = "1";
+        pages["/" + path] = "1";
         Assert.Equal("text/plain 1", Get(screen, path));
-        Pages["/" + path] = "2";
+        pages["/" + path] = "2";
         Assert.Equal("text/plain 2", Get(screen, path));
-        Pages.Remove("/" + path);
+        pages.Remove("/" + path);
         Assert.Equal("text/plain 2", Get(screen, path));
         MainApp.AppHost = "127.0.0.1";
       }
@@ -140,7 +140,7 @@ namespace Tests
     [Fact]
     public void ConfigComesFromTheCachedFileWhenItExists()
     {
-      Pages["/data/getconfig"] = "net";
+      pages["/data/getconfig"] = "net";
       var screen = Start("Data/GetWordpress");
       Assert.Equal("text/plain; charset=utf-8 net", Get(screen, "data/getconfig"));
       File.WriteAllText(Path.Combine(MainApp.Instance.CacheDir.AbsolutePath, "Config"), "{}");
@@ -158,13 +158,13 @@ namespace Tests
       Assert.Equal(Resource.Layout.NotificationView, comment.ContentView.LayoutId);
       Assert.Equal("Ответ", comment.ContentView.Views[Resource.Id.notification_text]);
       Assert.Equal("picture", Encoding.UTF8.GetString(((Bitmap) comment.ContentView.Views[Resource.Id.notification_image]).Bytes));
-      Assert.Equal(2, Requests.Count(r => r.QueryString["aid"] == "3f6c2a9e51b8d704"));
+      Assert.Equal(2, requests.Count(r => r.QueryString["aid"] == "3f6c2a9e51b8d704"));
       comment.ContentIntent.Send();
       Assert.Equal("comment", ((WebView) MainApp.Instance.Showing.ContentView).Shown);
       posted.Clear();
-      Requests.Clear();
+      requests.Clear();
       Assert.Empty(Fire());
-      Assert.Single(Requests);
+      Assert.Single(requests);
     }
 
     [Fact]
@@ -180,7 +180,7 @@ namespace Tests
     [Fact]
     public void AnEmptyAnnouncementPostsNothingAndOlderAndroidGetsTheCommentsViewsOnTheNotification()
     {
-      Pages["/Data/GetNotify"] = "";
+      pages["/Data/GetNotify"] = "";
       Build.VERSION.SdkInt = BuildVersionCodes.Lollipop;
       Start("Data/GetWordpress");
       var posted = Fire();
