@@ -1,4 +1,4 @@
-// The host: plays the phone's part, starting the app and handing it a phone's events.
+// The host: plays the phone, starting the app and handing it a phone's events.
 using System;
 using System.IO;
 using System.Linq;

@@ -6,14 +6,19 @@ namespace com.dorronex
 {
     internal static class ApplSettings
     {
+        private static ISharedPreferences Preferences
+        {
+            get { return Application.Context.GetSharedPreferences("settings", FileCreationMode.Private); }
+        }
+
         public static string GetData(string key, string defaultValue)
         {
-            return Application.Context.GetSharedPreferences("settings", FileCreationMode.Private).GetString(key, defaultValue);
+            return Preferences.GetString(key, defaultValue);
         }
 
         public static void SaveData(string key, string value)
         {
-            Application.Context.GetSharedPreferences("settings", FileCreationMode.Private).Edit().PutString(key, value).Apply();
+            Preferences.Edit().PutString(key, value).Apply();
         }
 
         public static DateTime GetDateTime(string key)

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests
 {
-  // The app run as example/ runs it, with a server on 127.0.0.1 that answers from pages and keeps requests.
+  // The app as example/ runs it, with a server on 127.0.0.1 answering from pages, keeping requests.
   public class AppTests : IDisposable
   {
     static int port = new Random().Next(20000, 60000);
