@@ -32,7 +32,7 @@ namespace com.dorronex
             path = Path.Combine(_activity.CacheDir.AbsolutePath, path);
             if (path.Length > 250)
             {
-                path = path.Remove(250);
+                path = path.Remove(230) + url.Aggregate(0L, (hash, c) => hash * 31 + c);
             }
             return path;
         }

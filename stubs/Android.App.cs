@@ -140,6 +140,7 @@ namespace Android.App
   {
     public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) { return StartCommandResult.Sticky; }
     public abstract IBinder OnBind(Intent intent);
+    public void StopSelf(int startId) { }
   }
 
   public class ApplicationAttribute : Attribute { public bool Debuggable, HardwareAccelerated; }

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests
 {
-  // The app as example/ runs it, with a server on 127.0.0.1 answering from pages, keeping requests.
+  // The app as example/ runs it, against a server on 127.0.0.1 answering from pages.
   public class AppTests : IDisposable
   {
     static int port = new Random().Next(20000, 60000);
@@ -61,7 +61,6 @@ namespace Tests
       listener.Close();
     }
 
-    // A fresh start of the app, on a clean data folder.
     MainApp Boot(string appPath)
     {
       if (Directory.Exists(Context.DataDir)) Directory.Delete(Context.DataDir, true);

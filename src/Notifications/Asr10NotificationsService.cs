@@ -73,11 +73,11 @@ namespace com.dorronex.Notifications
                 var id = jnotify["ID"].ToString();
                 if (id != ApplSettings.GetData("lastId", "0"))
                 {
-                  ApplSettings.SaveData("lastId", id);
                   var url = jnotify["url"].ToString();
                   var title = jnotify["title"].ToString();
                   var preview = jnotify["preview"].ToString();
                   CreateNotify(title, url, preview, wc, Int32.Parse(id));
+                  ApplSettings.SaveData("lastId", id);
                 }
               }
             }
@@ -86,6 +86,7 @@ namespace com.dorronex.Notifications
         catch (Exception)
         {
         }
+      StopSelf(startId);
       return StartCommandResult.Sticky;
     }
 
