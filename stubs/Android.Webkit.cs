@@ -13,7 +13,7 @@ namespace Android.Webkit
   {
     WebViewClient client = new WebViewClient();
 
-    public WebView(Context context) : base(context) { }
+    public WebView(Context context) { }
     internal string Shown;
     public void SetWebViewClient(WebViewClient client) { this.client = client; }
     public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Shown = data; }
@@ -74,7 +74,7 @@ namespace Android.Webkit
 
 namespace Android.Views
 {
-  public class View { public View(Context context) { } }
+  public class View { }
 }
 
 namespace Android.OS

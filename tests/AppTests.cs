@@ -17,7 +17,6 @@ using Xunit;
 
 namespace Tests
 {
-  // The app as example/ runs it, against a server on 127.0.0.1 answering from pages.
   public class AppTests : IDisposable
   {
     static int port = new Random().Next(20000, 60000);
