@@ -33,11 +33,11 @@ namespace com.dorronex.Notifications
             using (var wc = new WebClient())
             {
               wc.Headers.Add(HttpRequestHeader.UserAgent, MainApp.GetUserAgentString());
-              var asr = MainApp.AppUrl.Replace("GetWordpress", "GetNotify");
-              asr = asr.Contains("?") ? asr + "&aid=" + TilesActivity.GetAid(ApplicationContext) : asr + "?aid=" +
+              var notifyUrl = MainApp.AppUrl.Replace("GetWordpress", "GetNotify");
+              notifyUrl = notifyUrl.Contains("?") ? notifyUrl + "&aid=" + TilesActivity.GetAid(ApplicationContext) : notifyUrl + "?aid=" +
                                                                                                   TilesActivity.GetAid(
                                                                                                     ApplicationContext);
-              var response = wc.DownloadString(asr);
+              var response = wc.DownloadString(notifyUrl);
               if (!string.IsNullOrWhiteSpace(response))
               {
                 var jnotify = JObject.Parse(response);
@@ -60,11 +60,11 @@ namespace com.dorronex.Notifications
           using (var wc = new WebClient())
           {
             wc.Headers.Add(HttpRequestHeader.UserAgent, MainApp.GetUserAgentString());
-            var asr = MainApp.AppUrl.Replace("GetWordpress", "GetWordpressComments");
-            asr = asr.Contains("?") ? asr + "&aid=" + TilesActivity.GetAid(ApplicationContext) : asr + "?aid=" +
+            var commentsUrl = MainApp.AppUrl.Replace("GetWordpress", "GetWordpressComments");
+            commentsUrl = commentsUrl.Contains("?") ? commentsUrl + "&aid=" + TilesActivity.GetAid(ApplicationContext) : commentsUrl + "?aid=" +
                                                                                                 TilesActivity.GetAid(
                                                                                                   ApplicationContext);
-            var response = wc.DownloadString(asr);
+            var response = wc.DownloadString(commentsUrl);
             if (!string.IsNullOrWhiteSpace(response))
             {
               var jnotify = JObject.Parse(response);
