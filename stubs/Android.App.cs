@@ -169,6 +169,7 @@ namespace Android.App
 
   public class AlarmManager
   {
+    public const long IntervalHour = 3600000;
     internal long Interval;
     internal PendingIntent Operation;
 

@@ -20,7 +20,7 @@ namespace com.dorronex.Notifications
       var intent = new Intent(context, typeof (Asr10NotificationsService));
       var pintent = PendingIntent.GetService(context, 0, intent, 0);
       var alarm = (AlarmManager) context.GetSystemService(AlarmService);
-      alarm.SetRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime(), 3600000, pintent);
+      alarm.SetRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime(), AlarmManager.IntervalHour, pintent);
     }
 
     public override StartCommandResult OnStartCommand(Intent i, StartCommandFlags flags, int startId)
