@@ -91,7 +91,7 @@ namespace com.dorronex
                     return GetResponseFromFile(fn);
             }
 
-            if (TilesActivity.UrlStrings.Any(part => (url.IndexOf(part, StringComparison.OrdinalIgnoreCase)) != -1))
+            if (TilesActivity.UrlStrings.Any(part => url.IndexOf(part, StringComparison.OrdinalIgnoreCase) != -1))
             {
                 var fn = GetFileNameForCacheFromUrl(url);
                 if (!File.Exists(fn))

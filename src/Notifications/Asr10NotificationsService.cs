@@ -92,7 +92,7 @@ namespace com.dorronex.Notifications
 
     private static void CreateNotify(string title, string url, string preview, WebClient wc, int id = 1)
     {
-      Android.App.Notification.Builder builder = new Notification.Builder(Application.Context).SetAutoCancel(true)
+      var builder = new Notification.Builder(Application.Context).SetAutoCancel(true)
         .SetContentTitle(title)
         .SetContentText("Хозяюшка. Советы на каждый день")
         .SetSmallIcon(Resource.Drawable.Icon);
