@@ -104,8 +104,8 @@ namespace com.dorronex.Notifications
       notificationIntent.AddFlags(ActivityFlags.SingleTop);
       notificationIntent.AddFlags(ActivityFlags.ClearTask);
       notificationIntent.SetData(Android.Net.Uri.Parse(url));
-      var rwIntent = PendingIntent.GetActivity(Application.Context, 0, notificationIntent, PendingIntentFlags.OneShot);
-      builder.SetContentIntent(rwIntent);
+      var contentIntent = PendingIntent.GetActivity(Application.Context, 0, notificationIntent, PendingIntentFlags.OneShot);
+      builder.SetContentIntent(contentIntent);
       var bytes = wc.DownloadData(preview);
       var bitmap = BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length);
       var views = new RemoteViews(Application.Context.PackageName, Resource.Layout.NotificationView);
