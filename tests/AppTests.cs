@@ -50,7 +50,7 @@ namespace Tests
           using (var writer = new StreamWriter(context.Response.OutputStream)) writer.Write(page);
         }
       }
-      catch (HttpListenerException)
+      catch (Exception)
       {
       }
     }
