@@ -19,7 +19,7 @@ namespace Tests
 {
   public class AppTests : IDisposable
   {
-    static int port = new Random().Next(20000, 60000);
+    static int port = new Random().Next(20000, 32000);
     readonly HttpListener listener = new HttpListener();
     readonly Dictionary<string, string> pages = new Dictionary<string, string>();
     readonly List<HttpListenerRequest> requests = new List<HttpListenerRequest>();
