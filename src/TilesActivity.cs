@@ -159,7 +159,7 @@ namespace com.dorronex
         {
             base.OnCreate(savedInstanceState);
             LoadHtml = new StreamReader(Assets.Open("load.html")).ReadToEnd();
-            Notifications.Asr10NotificationsService.SetService(this);
+            Notifications.NotificationsService.SetService(this);
             var webView = new WebView(this);
             webView.SetWebViewClient(new MainWebViewClient(this));
             SetContentView(webView);

@@ -12,12 +12,12 @@ using com.dorronex.Notifications;
 namespace com.dorronex.Notifications
 {
   [Service]
-  public class Asr10NotificationsService : Service
+  public class NotificationsService : Service
   {
     public static void SetService(Context context)
     {
       if (!MainApp.IsWpApp) return;
-      var intent = new Intent(context, typeof (Asr10NotificationsService));
+      var intent = new Intent(context, typeof (NotificationsService));
       var pintent = PendingIntent.GetService(context, 0, intent, 0);
       var alarm = (AlarmManager) context.GetSystemService(AlarmService);
       alarm.SetRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime(), AlarmManager.IntervalHour, pintent);
@@ -144,7 +144,7 @@ namespace com.dorronex.Notifications
     {
       if (intent.Action == Intent.ActionBootCompleted)
       {
-        Asr10NotificationsService.SetService(context);
+        NotificationsService.SetService(context);
       }
     }
   }
