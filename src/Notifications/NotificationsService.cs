@@ -7,7 +7,6 @@ using System.Net;
 using Android.Widget;
 using Newtonsoft.Json.Linq;
 using Java.Interop;
-using com.dorronex.Notifications;
 
 namespace com.dorronex.Notifications
 {
